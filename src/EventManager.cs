@@ -115,7 +115,7 @@ public class EventManager : MonoBehaviour
 
         // When no saved setting is found, both sound and music default to on (1) and are written
         // back, so later launches take the first branch.
-        if (PlayerPrefs.HasKey("Music") && PlayerPrefs.HasKey("Music"))
+        if (PlayerPrefs.HasKey("Music") && PlayerPrefs.HasKey("Sound"))
         {
             AudioManager.Instance.IsMusic = PlayerPrefs.GetInt("Music");
             AudioManager.Instance.IsSound = PlayerPrefs.GetInt("Sound");
