@@ -137,14 +137,14 @@ namespace UnityEngine
         public static float Time;
         private static readonly List<Routine> routines = new List<Routine>();
 
-        public static void Start(MonoBehaviour owner, string name, IEnumerator steps)
+        internal static void Start(MonoBehaviour owner, string name, IEnumerator steps)
         {
             Routine routine = new Routine { Owner = owner, Name = name, Steps = steps };
             routines.Add(routine);
             Resume(routine);
         }
 
-        public static void Stop(MonoBehaviour owner, string name)
+        internal static void Stop(MonoBehaviour owner, string name)
         {
             routines.Remove(routines.FirstOrDefault(r => r.Owner == owner && r.Name == name));
         }
