@@ -30,7 +30,7 @@ for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
 /// </summary>
 public static class MenuScene
 {
-    public static readonly List<GameObject> Objects = new List<GameObject>();
+    private static readonly List<GameObject> Objects = new List<GameObject>();
 
     public static EventManager Build()
     {
