@@ -483,9 +483,13 @@ public class EventManager : MonoBehaviour
     private IEnumerator DisableComponent(GameObject go)
     {
         yield return new WaitForSeconds(0.3f);
-        go.SetActive(false);
+        // A world shown again during the wait, as by NextWorld then PreviousWorld, stays active.
+        if (go != WorldLevels[CurrentWorld].transform.gameObject)
+        {
+            go.SetActive(false);
+        }
         
-        StopCoroutine("DisableComponent");
+        yield break;
     }
 
     /// <summary>
