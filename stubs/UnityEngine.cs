@@ -116,7 +116,7 @@ namespace UnityEngine
             Engine.Start(this, methodName, (IEnumerator)method.Invoke(this, new[] { value }));
         }
 
-        /// <summary>Stops the first running coroutine of that name on this behaviour.</summary>
+        /// <summary>Stops every running coroutine of that name on this behaviour.</summary>
         public void StopCoroutine(string methodName) { Engine.Stop(this, methodName); }
     }
 
@@ -146,7 +146,7 @@ namespace UnityEngine
 
         internal static void Stop(MonoBehaviour owner, string name)
         {
-            routines.Remove(routines.FirstOrDefault(r => r.Owner == owner && r.Name == name));
+            routines.RemoveAll(r => r.Owner == owner && r.Name == name);
         }
 
         public static void Step(float deltaTime)
