@@ -35,7 +35,7 @@ namespace DG.Tweening
 
         private static void Run(Action<float> apply, float duration)
         {
-            Engine.Start(null, null, Progress(apply, duration));
+            Engine.Start(Progress(apply, duration));
         }
 
         private static IEnumerator Progress(Action<float> apply, float duration)

@@ -113,11 +113,8 @@ namespace UnityEngine
         public void StartCoroutine(string methodName, object value)
         {
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            Engine.Start(this, methodName, (IEnumerator)method.Invoke(this, new[] { value }));
+            Engine.Start((IEnumerator)method.Invoke(this, new[] { value }));
         }
-
-        /// <summary>Stops every running coroutine of that name on this behaviour.</summary>
-        public void StopCoroutine(string methodName) { Engine.Stop(this, methodName); }
     }
 
     /// <summary>
@@ -128,8 +125,6 @@ namespace UnityEngine
     {
         private class Routine
         {
-            public MonoBehaviour Owner;
-            public string Name;
             public IEnumerator Steps;
             public float Due;
         }
@@ -137,16 +132,11 @@ namespace UnityEngine
         public static float Time;
         private static readonly List<Routine> routines = new List<Routine>();
 
-        internal static void Start(MonoBehaviour owner, string name, IEnumerator steps)
+        internal static void Start(IEnumerator steps)
         {
-            Routine routine = new Routine { Owner = owner, Name = name, Steps = steps };
+            Routine routine = new Routine { Steps = steps };
             routines.Add(routine);
             Resume(routine);
-        }
-
-        internal static void Stop(MonoBehaviour owner, string name)
-        {
-            routines.RemoveAll(r => r.Owner == owner && r.Name == name);
         }
 
         public static void Step(float deltaTime)
@@ -154,7 +144,7 @@ namespace UnityEngine
             Time += deltaTime;
             foreach (Routine routine in routines.ToArray())
             {
-                if (routine.Due <= Time && routines.Contains(routine)) { Resume(routine); }
+                if (routine.Due <= Time) { Resume(routine); }
             }
         }
 
