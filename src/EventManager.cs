@@ -488,8 +488,6 @@ public class EventManager : MonoBehaviour
         {
             go.SetActive(false);
         }
-        
-        yield break;
     }
 
     /// <summary>
